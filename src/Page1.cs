@@ -1,19 +1,8 @@
 using UnityEngine;
-using BelveRio;
 using GAF.Core;
-using GAF.Assets;
-using GAF.Rendering;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using TMPro;
-using GAFInternal.Core;
-using DsWrapper;
-using dsApi;
-using dsApiEnumerations;
-using dsSprite;
-using static PathosCtrl;
 using static SceneBase;
-using static dsSpriteCtrl;
 using static ClipSon;
 using static ListShufflerExtensionMethods;
 
@@ -205,7 +194,7 @@ public class Page1 : SceneBase {
    }
 
 
-   public void OnDestoy() {
+   public void OnDestroy() {
       CancelInvoke("lanceAnims");
       musique(false);
    }

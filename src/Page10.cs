@@ -3,19 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using BelveRio;
-using RengeGames.HealthBars;
 
 using GAF.Core;
-using GAF.Assets;
-using GAF.Rendering;
-using TMPro;
-using GAFInternal.Core;
-using DsWrapper;
-using dsApi;
-using static PathosCtrl;
 using static SceneBase;
-using static dsSpriteCtrl;
 using static ListShufflerExtensionMethods;
 using static ClipSon;
 

@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 using System.Linq;
 using GAF.Core;
-using _2dxFX;
 using System.IO;
 
 /// <summary>
@@ -220,26 +218,6 @@ public class Page9 : SceneBase
                 sfx("Produits-Vache");
             }
         }        
-    }
-
-    private GameObject findMovieClip(GameObject go)
-    {        
-        // GetComponentsInChildren includes go itself; the last match in hierarchy order is
-        // returned, or null if none.
-        GAFMovieClip[] componentMCs = go.GetComponentsInChildren<GAFMovieClip>();
-        List<GameObject> listMC = new List<GameObject>();
-        foreach (GAFMovieClip c in componentMCs)
-        {
-            if (c.name.IndexOf("_clip") != -1)
-            {
-                listMC.Add(c.gameObject);
-            }
-        }
-        if (listMC.Count > 0)
-        {
-            return listMC[listMC.Count - 1];
-        }
-        return null;
     }
 
     public void shareColoriage()

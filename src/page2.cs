@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using GAF.Core;
 
 public class Page2 : SceneBase {
@@ -287,6 +288,22 @@ public class Page2 : SceneBase {
 		} else {
 			bad ();
 		}
+	}
+
+	// The toolbar's three toggles: each sets the mode and reloads the page in it.
+	void setModeLibre() {
+		mode = "libre";
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+	}
+
+	void setModeQuiz() {
+		mode = "quiz";
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+	}
+
+	void setModeGuide() {
+		mode = "guide";
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	void coupeSFX(string name) {

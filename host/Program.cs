@@ -1,0 +1,19 @@
+using System;
+using System.Linq;
+
+/// <summary>
+/// The start: loads one page as the engine would, then passes the typed commands to it.
+/// </summary>
+public static class Program {
+	public static int Main(string[] args) {
+		if (args.Length != 1 || !Scenes.names.Contains(args[0])) {
+			Console.WriteLine("usage: dotnet run --project host -- " + string.Join("|", Scenes.names));
+			return 1;
+		}
+		Scenes.start(args[0]);
+		string line;
+		while ((line = Console.ReadLine()) != null && Commands.run(line)) {
+		}
+		return 0;
+	}
+}
