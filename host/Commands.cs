@@ -87,6 +87,7 @@ public static class Commands {
 	/// <summary>Prints the object and all below it as a person would see them.</summary>
 	static void show(Transform t, int depth) {
 		string line = new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " at " + t.position;
+		if (t.localRotation.eulerAngles.magnitude != 0) line += " rotation " + t.localRotation;
 		if (t.localScale.x != 1) line += " scale " + t.localScale.x.ToString(CultureInfo.InvariantCulture);
 		foreach (string part in t.gameObject.GetComponents<Component>().Select(describe).Where(d => d != null)) line += "; " + part;
 		Console.WriteLine(line);
