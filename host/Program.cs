@@ -12,7 +12,13 @@ public static class Program {
 		}
 		Scenes.start(args[0]);
 		string line;
-		while ((line = Console.ReadLine()) != null && Commands.run(line)) {
+		while ((line = Console.ReadLine()) != null) {
+			try {
+				if (!Commands.run(line)) break;
+			} catch (Exception e) {
+				// As the engine does, an error in a page's script is printed and the page goes on.
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
 		}
 		return 0;
 	}
