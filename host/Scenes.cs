@@ -32,7 +32,7 @@ public static class Scenes {
 
 	static void build(string name) {
 		GameObject page = new GameObject(name);
-		obj("Camera", page.transform, 0, 0).AddComponent<Camera>().transform.localPosition = new Vector3(0, 0, -10);
+		obj("Camera", page.transform).AddComponent<Camera>();
 		Transform canvas = name == "Collider" ? null : canvasOf("Canvas", page.transform);
 		switch (name) {
 			case "Page1": page1(page, canvas); break;
@@ -67,22 +67,20 @@ public static class Scenes {
 		return i;
 	}
 
-	static Button button(string name, Transform parent, UnityAction click = null, float x = 0, float y = 0) {
+	static void button(string name, Transform parent, UnityAction click = null, float x = 0, float y = 0) {
 		Button b = image(name, parent, x, y).gameObject.AddComponent<Button>();
 		if (click != null) b.onClick.AddListener(click);
-		return b;
 	}
 
 	static void buttons(Transform parent, string prefix, int from, int to) {
 		for (int i = from; i <= to; i++) button(prefix + i, parent, null, 150 * i, 300);
 	}
 
-	static Toggle toggle(string name, Transform parent, ToggleGroup group, bool isOn, UnityAction<bool> changed) {
+	static void toggle(string name, Transform parent, ToggleGroup group, bool isOn, UnityAction<bool> changed) {
 		Toggle t = image(name, parent).gameObject.AddComponent<Toggle>();
 		t.group = group;
 		t.isOn = isOn;
 		t.onValueChanged.AddListener(changed);
-		return t;
 	}
 
 	/// <summary>A figure whose movie clip is the child named NAME_clip.</summary>

@@ -51,13 +51,13 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			GameObject copy = source.copy(null);
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = source.transform.position;
 			Engine.wake(copy);
 			if (original is GameObject) return copy as T;
-			return (T)(Object)copy.components[source.components.IndexOf((Component)(Object)original)];
+			return copy.components[source.components.IndexOf(original as Component)] as T;
 		}
 
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) {
