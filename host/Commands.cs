@@ -14,7 +14,11 @@ public static class Commands {
 	public static bool run(string line) {
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return true;
-		if (w[0] == "quit") return false;
+		if (w[0] == "quit") {
+			// As the engine does when the player quits: every object is destroyed, so each page's OnDestroy runs.
+			Engine.Reset();
+			return false;
+		}
 		if (w[0] == "wait") {
 			wait(number(w[1]));
 		} else if (w[0] == "mouse") {
@@ -23,6 +27,9 @@ public static class Commands {
 			GameObject go = find(w[1]);
 			if (!go) {
 				Console.WriteLine("no object " + w[1]);
+			} else if ((w[0] == "tap" || w[0] == "drag") && !go.activeInHierarchy) {
+				// The engine sends no pointer event to an object that is not shown.
+				Console.WriteLine("hidden object " + w[1]);
 			} else if (w[0] == "tap") {
 				tap(go);
 			} else if (w[0] == "drag") {

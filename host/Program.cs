@@ -11,8 +11,9 @@ public static class Program {
 			return 1;
 		}
 		Scenes.start(args[0]);
-		string line;
-		while ((line = Console.ReadLine()) != null) {
+		while (true) {
+			// The end of input is a quit, as when the player closes the book.
+			string line = Console.ReadLine() ?? "quit";
 			try {
 				if (!Commands.run(line)) break;
 			} catch (Exception e) {

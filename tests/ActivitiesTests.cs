@@ -80,6 +80,7 @@ public class ActivitiesTests {
 	public void Page9PiecesSnapNearTheirPlaceElseSlideBack() {
 		Session s = new Session("Page9");
 		s.run("wait 0.5", "tap Page9/CanvasPuzzle/boutons/medium");
+		Assert.Equal("hidden object Page9/CanvasPuzzle/boutons/easy\n", s.run("tap Page9/CanvasPuzzle/boutons/easy"));
 		Transform envrac = Commands.find("Page9/CanvasPuzzle/medium/envrac").transform;
 		Transform[] pieces = Enumerable.Range(1, 6).Select(i => envrac.Find("p" + i)).ToArray();
 		Assert.Equal(Enumerable.Range(1, 6).Select(i => envrac.Find("e" + i).position.x).OrderBy(x => x), pieces.Select(p => p.position.x).OrderBy(x => x));

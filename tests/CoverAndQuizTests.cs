@@ -38,8 +38,7 @@ public class CoverAndQuizTests {
 	public void Page1LeavingStopsTheMusicAndTheRing() {
 		Session s = new Session("Page1");
 		s.run("wait 1");
-		Object.Destroy(Commands.find("Page1"));
-		Assert.Contains("sound stop: sons/BoucleMusiqueImageries", s.run("wait 5"));
+		Assert.Contains("sound stop: sons/BoucleMusiqueImageries", s.run("quit"));
 	}
 
 	[Fact]
