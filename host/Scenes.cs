@@ -129,7 +129,8 @@ public static class Scenes {
 		string[] parts = { "tete", "oreilles", "bouche", "yeux", "nez", "cheveux", "moustache" };
 		foreach (string part in parts) {
 			Transform t = obj(part, canvas).transform;
-			for (int i = 1; i <= 5; i++) image(part + i, t);
+			// Page4 reads a toggle's index reversed, so the scene lists the pieces from the last.
+			for (int i = 5; i >= 1; i--) image(part + i, t);
 		}
 		image("pointille", canvas);
 		ToggleGroup partsGroup = obj("toggleparts", canvas).AddComponent<ToggleGroup>();

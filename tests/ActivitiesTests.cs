@@ -25,15 +25,15 @@ public class ActivitiesTests {
 	public void Page4PortraitPartsImagesDeleteAndPhoto() {
 		Session s = new Session("Page4");
 		s.run("wait 1", "tap Page4/Canvas/toggleimage/image1");
-		Assert.Equal(new[] { false, false, false, false, true }, Enumerable.Range(1, 5).Select(i => active("Page4/Canvas/tete/tete" + i)));
+		Assert.Equal(new[] { true, false, false, false, false }, Enumerable.Range(1, 5).Select(i => active("Page4/Canvas/tete/tete" + i)));
 		Assert.False(active("Page4/Canvas/pointille"));
 		s.run("tap Page4/Canvas/toggleparts/nez");
 		Assert.Equal("textures/arsimboldo/nez3", Session.get<Image>("Page4/Canvas/toggleimage/image3").sprite.name);
 		s.run("tap Page4/Canvas/toggleimage/image2");
-		Assert.True(active("Page4/Canvas/nez/nez4"));
+		Assert.True(active("Page4/Canvas/nez/nez2"));
 		s.run("tap Page4/Canvas/toggleimage/delete");
 		Assert.DoesNotContain(Enumerable.Range(1, 5), i => active("Page4/Canvas/nez/nez" + i));
-		Assert.True(active("Page4/Canvas/tete/tete5"));
+		Assert.True(active("Page4/Canvas/tete/tete1"));
 		shared(s.run("tap interfGame/bt3", "wait 0.1"), "Mon super portrait", 752, 918);
 	}
 
