@@ -183,11 +183,12 @@ public static class Scenes {
 		Transform puzzle = canvasOf("CanvasPuzzle", page.transform);
 		image("puzzlefull", puzzle, 540, 1200);
 		Transform boutons = obj("boutons", puzzle).transform;
-		foreach (string d in new[] { "easy", "medium", "hard" }) button(d, boutons);
+		string[] levels = { "easy", "medium", "hard" };
+		foreach (string d in levels) button(d, boutons);
 		for (int i = 1; i <= 3; i++) obj("pouf" + i, puzzle, 270 * i, 1500);
 		int[] columns = { 2, 3, 3 }, counts = { 4, 6, 9 };
 		for (int d = 0; d < 3; d++) {
-			GameObject container = obj(new[] { "easy", "medium", "hard" }[d], puzzle);
+			GameObject container = obj(levels[d], puzzle);
 			container.SetActive(false);
 			obj("fond", container.transform, 540, 1200);
 			Transform ordonned = obj("ordonnedPieces", container.transform).transform;
