@@ -167,7 +167,8 @@ public class Page2 : SceneBase {
 	}
 
 	/// <summary>
-	/// kill blocks answers until the instructions finish and askQuestion runs.
+	/// kill blocks answers until the instructions and any level announcement finish and changeNiveau
+	/// sets the question's mix.
 	/// </summary>
 	void modeQuiz() {
 		kill = true;
@@ -182,8 +183,6 @@ public class Page2 : SceneBase {
 	/// Loops are recreated for every question so each one restarts in sync from the beginning.
 	/// </summary>
 	void askQuestion() {
-		kill = false;
-
 		launchSounds ();
 		stopAllZikos ();
 		ClipSonArray csa = null;
@@ -223,6 +222,7 @@ public class Page2 : SceneBase {
 			}
 		}
 		tabTrouves = new List<int>();
+		kill = false;
 	}
 
 	void clicInstru(object _num) {

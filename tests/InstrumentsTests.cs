@@ -39,7 +39,8 @@ public class InstrumentsTests {
 	public void QuizAsksSeventeenMixesEachInstrumentFoundOnce() {
 		SceneBase.mode = "quiz";
 		Session s = new Session("Page2");
-		string all = s.run("wait 2.4");
+		string all = s.run("wait 2.7");
+		Assert.Empty(s.run(Enumerable.Range(1, 7).Select(i => "tap Page2/Canvas/bt" + i).ToArray()));
 		int[] sizes = new int[17];
 		for (int q = 0; q < 17; q++) {
 			all += s.run("wait 1.3");
