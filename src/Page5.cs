@@ -126,16 +126,14 @@ public class Page5 : SceneBase
 			numSuperQuestion++;
 			if (numSuperQuestion == 4) {
 				trace ("fini");
-				// The conclusion sound is created inside the loop, so it is requested once per
-				// button.
 				for (int i = 1; i < 4; i++) {
 					Destroy (fic("bt"+i).GetComponent<SimpleUiButton>());
 					Destroy (fic("bt"+i).GetComponent<Button>());
-					ClipSonArray.create (new List<string> {
-						"architecture_conclusion",
-						"Rejouer"
-					});
 				}
+				ClipSonArray.create (new List<string> {
+					"architecture_conclusion",
+					"Rejouer"
+				});
 			} else {
 				numQuestion = 1;
 				setUpEcran ();

@@ -55,7 +55,7 @@ public class CoverAndQuizTests {
 		}
 		Assert.Equal(15, matches(all, "architecture_question_\\d_\\d").Distinct().Count());
 		Assert.Contains("Commun_Mauvais_SFX", all);
-		Assert.Contains("sound start: sons/architecture_conclusion", all);
+		Assert.Single(matches(all, "start: sons/architecture_conclusion"));
 		Assert.Null(Session.get<SimpleUiButton>("Page5/Canvas/bt1"));
 	}
 
