@@ -394,7 +394,8 @@ public class Page2 : SceneBase {
 		ClipSonArray.kill ();
 		int num = Convert.ToInt32 (_num);
 		int numNoteAttendue = 0;
-		if (!chansonEnded && lumiereActive) {
+		// numNote is 0 until the song's first note is lit.
+		if (!chansonEnded && lumiereActive && numNote > 0) {
 			// A note's pastille number is (type - 1) * 7 + couleur, e.g. type 2, couleur 3 gives
 			// pastille 10, then mapped to a key number.
 			numNoteAttendue = getNumTouche ((notesListe [numNote-1].type - 1) * 7 + notesListe [numNote-1].couleur);
@@ -443,6 +444,8 @@ public class Page2 : SceneBase {
 	/// numNote is 1-based; reaching Length + 1 means every note was played.
 	/// </summary>
 	void nextNote() {
+		// A second call still pending, from a key pressed twice or a song restarted, would skip a note.
+		CancelInvoke ("nextNote");
 		numNote ++;
 		if (numNote == notesListe.Length+1) {
 			finChanson();
@@ -503,6 +506,10 @@ public class Page2 : SceneBase {
 		if (fin == true) {
 			chansonEnded = false;
 			numNote = 0;
+			// Restarting also unlights the key that resetTouches keeps for the expected note.
+			for (int o = 1; o < 16; o++) {
+				clavier.transform.Find ("touches").Find ("touche" + getNumTouche (o)).gameObject.GetComponent<Image> ().color = new Color32 (255, 255, 255, 0);
+			}
 		}
 	}
 

@@ -71,15 +71,16 @@ public class InstrumentsTests {
 		Transform touches = Commands.find("Page2/piano/clavier/touches").transform;
 		Assert.Contains("start: sons/PianoNote7", s.run("wait 3", "tap Page2/piano/clavier/touches/touche7"));
 		Assert.DoesNotContain(Enumerable.Range(0, 25), k => touches.GetChild(k).GetComponent<Image>().color == lit);
-		s.run("tap Page2/piano/btChanson2", "wait 0.2", "tap Page2/piano/btLumiere", "wait 0.2");
+		s.run("tap Page2/piano/btChanson2", "wait 0.2", "tap Page2/piano/btLumiere", "tap Page2/piano/clavier/touches/touche1", "wait 0.2");
 		Assert.Equal("hd/Pianoseb/BoutonChanson2_On", Session.get<Image>("Page2/piano/btChanson2").sprite.name);
 		Assert.False(Commands.find("Page2/piano/partition1").activeSelf);
 		string printed = "";
 		for (int n = 1; n <= 14; n++) {
-			Assert.True(Commands.find("Page2/piano/partition2/notes/n" + n + "/carreS").activeSelf);
+			Assert.Equal(new[] { n }, Enumerable.Range(1, 14).Where(i => Commands.find("Page2/piano/partition2/notes/n" + i + "/carreS").activeSelf));
 			Transform key = Enumerable.Range(0, 25).Select(touches.GetChild).Single(t => t.GetComponent<Image>().color == lit);
 			if (n == 2) s.run("tap Page2/piano/clavier/touches/touche25", "wait 0.4");
 			Assert.Equal(lit, key.GetComponent<Image>().color);
+			if (n == 3) s.run("tap Page2/piano/clavier/touches/" + key.name);
 			printed = s.run("tap Page2/piano/clavier/touches/" + key.name, "wait 0.4");
 		}
 		Assert.Contains("start: sons/instruments_conclusion3", printed + s.run("wait 0.6"));
