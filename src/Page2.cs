@@ -53,14 +53,14 @@ public class Page2 : SceneBase {
 		tabPhrases = new List<List<int>> ();
 		// Quiz questions, one list of instrument numbers (1 to 7) per question, grouped by level
 		// so difficulty rises from single instruments to all seven.
-		List<List<int>> couleurs = new List<List<int>> ();
-        couleurs.Add(new List<int>{1});
-        couleurs.Add(new List<int>{2});
-        couleurs.Add(new List<int>{3});
-        couleurs.Add(new List<int>{4});
-        couleurs.Add(new List<int>{5});
-        couleurs.Add(new List<int>{6});
-        couleurs.Add(new List<int>{7});
+		List<List<int>> niveau1 = new List<List<int>> ();
+        niveau1.Add(new List<int>{1});
+        niveau1.Add(new List<int>{2});
+        niveau1.Add(new List<int>{3});
+        niveau1.Add(new List<int>{4});
+        niveau1.Add(new List<int>{5});
+        niveau1.Add(new List<int>{6});
+        niveau1.Add(new List<int>{7});
 		
 		List<List<int>> niveau2 = new List<List<int>> ();
         niveau2.Add(new List<int>{6,7});
@@ -81,12 +81,12 @@ public class Page2 : SceneBase {
         niveau5.Add(new List<int>{1,2,3,4,5,6,7});
 
 		// on mélange
-		couleurs.Shuffle (5);
+		niveau1.Shuffle (5);
 		niveau2.Shuffle (5);
 		niveau3.Shuffle (5);
 		niveau4.Shuffle (5);
 
-		tabPhrases.AddRange (couleurs);
+		tabPhrases.AddRange (niveau1);
 		tabPhrases.AddRange (niveau2);
 		tabPhrases.AddRange (niveau3);
 		tabPhrases.AddRange (niveau4);
@@ -175,8 +175,8 @@ public class Page2 : SceneBase {
 		mode = "quiz";
 		canvas.SetActive(true);
 		piano.SetActive(false);
-		ClipSonArray tes = ClipSonArray.create(new List<string>{"instruments_titre2","delay0.5","instruments_instruction2"});
-		tes.finSon = askQuestion;
+		ClipSonArray csa = ClipSonArray.create(new List<string>{"instruments_titre2","delay0.5","instruments_instruction2"});
+		csa.finSon = askQuestion;
 	}
 
 	/// <summary>
@@ -214,11 +214,9 @@ public class Page2 : SceneBase {
 		List<int> couleurs = tabPhrases[numQuestion-1];
 		for (int i=1; i<8; i++) {
 			if (couleurs.IndexOf (i) != -1) {
-				ClipSon c = sons[i-1];
-				c.setVolume(1);
+				sons[i-1].setVolume(1);
 			} else {
-				ClipSon c = sons[i-1];
-				c.setVolume(0);
+				sons[i-1].setVolume(0);
 			}
 		}
 		tabTrouves = new List<int>();
@@ -269,8 +267,6 @@ public class Page2 : SceneBase {
 
 			if (tabTrouves.Count == couleurs.Count) {
 				// phrase finie
-				kill = true;
-
 				kill = true;
 				// The coupeSFX event cuts the loops mid-sequence, before the bravo plays.
 				ClipSonArray csa = ClipSonArray.create (new List<string>{ "delay1.5", "evenementcoupeSFX", SoundsUtils.randomBravo(), "delay1"});
