@@ -99,7 +99,7 @@ public class Page4 : SceneBase {
 		Toggle[] tgs = toggleImage.GetComponentsInChildren<Toggle> ();
 		// Five image toggles are assumed; a missing sprite falls back to defaultPart.
 		for (int i=0; i<5; i++) {
-			Sprite s = Resources.Load<Sprite> ("textures/arsimboldo/"+partName+""+(i+1));
+			Sprite s = Resources.Load<Sprite> ("textures/arsimboldo/"+partName+(i+1));
 			if(s == null) s = Resources.Load<Sprite> ("textures/arsimboldo/defaultPart");
 			tgs [i].GetComponent<Image>().sprite = s;
 		}
@@ -152,9 +152,9 @@ public class Page4 : SceneBase {
 	public void shareScreen() {
 		// Capture width is 85% of the screen width and height equals it; the rect is then narrowed
 		// to 82% of that and raised by a further 7% of its height.
-		int i = (int)(Screen.width * 0.85f);
-		int hauteur = (int)(i*1f);
-		Rect r = new Rect ((int)(Screen.width*0.09f)-1, (int)(Screen.height*0.5f+i*0.7f)-hauteur, i*0.82f, hauteur);
+		int largeur = (int)(Screen.width * 0.85f);
+		int hauteur = largeur;
+		Rect r = new Rect ((int)(Screen.width*0.09f)-1, (int)(Screen.height*0.5f+largeur*0.7f)-hauteur, largeur*0.82f, hauteur);
 		r.y -= hauteur*0.07f;
 		_shareScreen ("Mon super portrait","Regarde le joli portrait en fruits et légumes que j'ai fait avec l'application de l'Imagerie des Arts !",r);
 	}

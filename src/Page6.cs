@@ -286,7 +286,7 @@ public class Page6 : SceneBase
     public void shareScreen()
     {
         int width = (int)(Screen.width * 0.85f);
-        int height = (int)(width * 1.0f);
+        int height = width;
         // Share area is a square 85% of screen width, starting 9% in, with its bottom 3/4 width
         // below mid-screen, then raised by 7% of its height.
         Rect rectScreen = new Rect((int)(Screen.width * 0.09f) - 1, (int)(Screen.height * 0.5f + width * 3.0f / 4.0f) - height, width, height);
