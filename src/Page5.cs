@@ -109,9 +109,9 @@ public class Page5 : SceneBase
 			good ();
 			pouf (Vector3.zero, true);
 			
-			ClipSonArray.create (new List<string>(new string[] {
+			ClipSonArray.create (new List<string> {
 				"architecture_reponse_" + quizList [numQuestion - 1] + "_" + ordres [numQuestion - 1] [numSuperQuestion - 1]
-			})).finSon = suite;
+			}).finSon = suite;
 		} else {
 			bad ();
 		}	

@@ -77,14 +77,14 @@ public class Page8 : SceneBase
 
 	void displayImageBig()
 	{
-		Image imgBig = fic ("imgBig").gameObject.GetComponent<Image>();
+		Image imgBig = fic ("imgBig").GetComponent<Image>();
 		// Sprite name bigi{image}s{style}; image 2 with style 5 loads bigi2s5.
 		imgBig.sprite = Resources.Load<Sprite> ("textures/peinture/bigi" + selectedImage + "s" + selectedEffect);
 
 		// Old highlights are cleared first so only the chosen image and style stay marked.
 		destroyAllCarres ();
-		selectImageCarre (fic ("btImage" + selectedImage.ToString ()), 20, 0);
-		selectImageCarre (fic ("btStyle" + selectedEffect.ToString()), 20, 0);
+		selectImageCarre (fic ("btImage" + selectedImage), 20, 0);
+		selectImageCarre (fic ("btStyle" + selectedEffect), 20, 0);
 
 	}
 }

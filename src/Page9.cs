@@ -62,7 +62,7 @@ public class Page9 : SceneBase
         string difficulty = (string)_difficulty;
 
         puzzleFull.gameObject.SetActive(false);        
-        boutons.gameObject.SetActive(false);
+        boutons.SetActive(false);
 
         initPuzzle(difficulty);
     }
@@ -74,7 +74,7 @@ public class Page9 : SceneBase
 
         // Each piece's copy of the full picture is placed at puzzleFull's position, so moving it
         // onto "fond" first lines the picture up with the board.
-        puzzleFull.transform.position = puzzleContainer.transform.Find("fond").transform.position;
+        puzzleFull.transform.position = puzzleContainer.transform.Find("fond").position;
 
         GameObject ordonnedPieces = puzzleContainer.transform.Find("ordonnedPieces").gameObject;
         GameObject envracContainer = puzzleContainer.transform.Find("envrac").gameObject;
@@ -88,7 +88,7 @@ public class Page9 : SceneBase
             envracList.Add(envracContainer.transform.GetChild(i).gameObject);
         }
 
-        envracList.Shuffle< GameObject>(5);
+        envracList.Shuffle(5);
 
         for (int i = 0; i < max; i++)
         {
@@ -146,8 +146,7 @@ public class Page9 : SceneBase
     {
         DestinationProperties destP = (piece as GameObject).GetComponent<DestinationProperties>();
 
-        float distance;
-        distance = (destP.initialPosition - (piece as GameObject).transform.localPosition).magnitude;
+        float distance = (destP.initialPosition - (piece as GameObject).transform.localPosition).magnitude;
         // Snap radius is 100 local units.
         if (distance < 100)
         {
