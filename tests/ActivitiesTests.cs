@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of Page4, Page6, Page7, Page9 and the collider component, run through the host.</summary>
+/// <summary>The activities of Page4, Page6, Page7, Page9 and the collider component, run through the host.</summary>
 public class ActivitiesTests {
 	static bool active(string path) {
 		return Commands.find(path).activeSelf;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of Page1, Page5, Page8 and Page10, run through the host.</summary>
+/// <summary>The activities of Page1, Page5, Page8 and Page10, run through the host.</summary>
 public class CoverAndQuizTests {
 	static string[] matches(string text, string pattern) {
 		return Regex.Matches(text, pattern).Select(m => m.Value).ToArray();
