@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Page2, run through the host: free mode, quiz, piano and the mode switch.</summary>
+/// <summary>Page2's activities, run through the host: free mode, quiz, piano and the mode switch.</summary>
 public class InstrumentsTests {
 	static readonly string[] instruments = { "trompette", "batterie", "flute", "guitare", "violon", "contrebasse", "piano" };
 
